@@ -33,6 +33,7 @@ public class TreeController : MonoBehaviour {
             timeToLive = 0f;
         }
         treeHealth = treeHealthMax;
+        hasFruits = coconut != null;
         gameObject.tag = "Tree";
     }
 
