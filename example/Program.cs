@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using static DemoScene;
 
-// Plays the demo scene and prints what each script did.
 void Print(string line) => Console.WriteLine(line);
 
 Load();
@@ -13,6 +12,7 @@ Print($"Sun turned to {sun.transform.rotation.eulerAngles}: intensity {sun.sun.i
 
 arrow.Shoot();
 Print($"Arrow shot: facing {arrow.transform.forward}, parent {arrow.transform.parent?.gameObject.name ?? "none"}");
+Play(0.5f);
 arrow.OnCollisionEnter(new Collision(animal.gameObject));
 Print($"Arrow stuck in {arrow.transform.parent.gameObject.name}; deer health {animal.health}");
 

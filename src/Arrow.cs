@@ -33,11 +33,12 @@ public class Arrow : MonoBehaviour {
         }
     }
     public void Shoot() {
+        tdestr = 0.3f;
         Transform rayOrigin = Camera.main.transform;
         RaycastHit[] hits = Physics.RaycastAll(rayOrigin.position, rayOrigin.forward, 500.0f);
         // Skips hits on rigidbodies tagged Player so the shooter's own body is not taken as the
         // aim point; with no other hit the parent keeps its current facing.
-        RaycastHit hit = hits.FirstOrDefault(h => h.rigidbody == null || !h.rigidbody.CompareTag("Player"));
+        RaycastHit hit = hits.OrderBy(h => h.distance).FirstOrDefault(h => h.rigidbody == null || !h.rigidbody.CompareTag("Player"));
         if(hit.collider != null)
         {
             // The parent is rotated, so the arrow's offset and facing inside it follow the aim.

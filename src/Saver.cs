@@ -66,7 +66,7 @@ public class Saver : MonoBehaviour
                 indicator.SetActive(true);
                 StartCoroutine(Save());
 
-                // Exceptions from either save are discarded; the indicator coroutine already
+                // An exception from either save is logged; the indicator coroutine already
                 // started still finishes.
                 try
                 {
@@ -75,8 +75,9 @@ public class Saver : MonoBehaviour
                     if (BuildSaver.Instance != null)
                         BuildSaver.Instance.SaveAllBuilds();
                 }
-                catch
+                catch (System.Exception e)
                 {
+                    Debug.LogError(e);
                 }
             }
         }

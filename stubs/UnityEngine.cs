@@ -1,5 +1,5 @@
-// A plain stand-in for the Unity engine: only what the scripts, example and tests call. One scene, played a
-// frame at a time by Engine.Frame; no rendering or physics simulation: collisions are delivered by hand.
+// A plain stand-in for the Unity engine: only what the scripts, example and tests call. One scene, played
+// by Engine.Frame; no rendering or physics: collisions are delivered by hand.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -57,7 +57,7 @@ public class Component : Object {
     public Transform transform => gameObject.transform;
     public bool CompareTag(string tag) => gameObject.tag == tag;
     public T GetComponent<T>() => gameObject.GetComponent<T>();
-    // Awake, Start and Update are private: called by name.
+    // Awake, Start, Update are called by name.
     internal void Call(string message) => GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.NonPublic)?.Invoke(this, null);
 }
 public class Behaviour : Component { public bool enabled = true; }
@@ -66,7 +66,7 @@ public class MonoBehaviour : Behaviour {
     public void StartCoroutine(IEnumerator routine) => Engine.Resume(this, routine);
 }
 
-// Unity's player loop; not Unity's API.
+// Unity's player loop.
 public static class Engine {
     public static readonly List<GameObject> objects = new();
     static readonly List<(MonoBehaviour owner, IEnumerator body, double until)> routines = new();
@@ -75,7 +75,7 @@ public static class Engine {
     internal static void Resume(MonoBehaviour owner, IEnumerator body) {
         if (body.MoveNext()) routines.Add((owner, body, now + (body.Current is WaitForSeconds w ? w.seconds : 0)));
     }
-    // Start before a behaviour's first Update, Update, then the coroutines due.
+    // Start once, then Update, then the coroutines due.
     public static void Frame(float dt) {
         Time.deltaTime = Time.unscaledDeltaTime = dt;
         now += dt;
@@ -163,6 +163,7 @@ public static class Random {
 }
 public static class Debug {
     public static void Log(object message) => Console.WriteLine(message);
+    public static void LogError(object message) => Console.Error.WriteLine(message);
     public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 }
 public static class Application {
@@ -170,7 +171,7 @@ public static class Application {
         Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SurvivalGame")).FullName;
 }
 
-public struct RaycastHit { public Collider collider; public Vector3 point; public Rigidbody rigidbody; }
+public struct RaycastHit { public Collider collider; public float distance; public Vector3 point; public Rigidbody rigidbody; }
 public static class Physics {
     public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance) {
         var d = direction.normalized;
@@ -179,8 +180,7 @@ public static class Physics {
                 let along = SN.Vector3.Dot(o, d.n)
                 let t = along - MathF.Sqrt(c.radius * c.radius - o.LengthSquared() + along * along)
                 where c.enabled && c.gameObject.activeSelf && t >= 0 && t <= maxDistance
-                orderby t
-                select new RaycastHit { collider = c, point = origin + d * t, rigidbody = c.GetComponent<Rigidbody>() }).ToArray();
+                select new RaycastHit { collider = c, distance = t, point = origin + d * t, rigidbody = c.GetComponent<Rigidbody>() }).ToArray();
     }
 }
 

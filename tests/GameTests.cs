@@ -15,7 +15,8 @@ public class GameTests {
     public void ShootAimsWhereTheCameraLooksAndReleasesTheArrow() {
         var bow = arrow.parentObject;
         var eye = Camera.main.transform;
-        var point = eye.position + eye.forward * (Vector3.Distance(eye.position, animal.transform.position) - 0.5f);
+        new GameObject("Rock").AddComponent<Collider>().transform.position = eye.position + eye.forward * 5;
+        var point = eye.position + eye.forward * 4.5f;
         arrow.Shoot();
         Near((point - arrow.transform.position).normalized, arrow.transform.forward);
         Assert.True(arrow.transform.parent == null && bow == null && arrow.coll.enabled && arrow.force.enabled && !arrow.rbody.isKinematic);
@@ -79,7 +80,7 @@ public class GameTests {
     }
 
     [Fact]
-    public void SaverDiscardsSaveErrorsAndIsFoundOrMade() {
+    public void SaverSurvivesSaveErrorsAndIsFoundOrMade() {
         game.playerData = null;
         saver.timeToSave = 1;
         saver.timeNeedToLoad = 0.5f;
