@@ -58,18 +58,17 @@ public class Arrow : MonoBehaviour {
         if (tdestr < 0.0f) {
             if(other.gameObject.tag == "Animal")
             {
-                AnimalBotController ap = other.gameObject.GetComponent<AnimalBotController>();
-                if (ap != null)
+                AnimalBotController animal = other.gameObject.GetComponent<AnimalBotController>();
+                if (animal != null)
                 {
                     // Integer overload with exclusive max: damage 20 gives 10 to 19.
-                    int d = (int)Random.Range(damage / 2, damage);
-                    ap.GetHit(d);
+                    int d = Random.Range(damage / 2, damage);
+                    animal.GetHit(d);
                     Debug.Log("Animal " + other.gameObject.name + " suffers " + d + " damage");
-                    AnimalBotController ac = other.gameObject.GetComponent<AnimalBotController>();
-                    if (ac != null && ac.spine != null)
+                    if (animal.spine != null)
                     {
                         // Sticking to the spine bone keeps the arrow moving with the animation.
-                        transform.parent = ac.spine;
+                        transform.parent = animal.spine;
                     }
                     else
                     {
@@ -82,7 +81,7 @@ public class Arrow : MonoBehaviour {
 				Player pl = other.gameObject.GetComponent<Player>();
 				if (pl != null)
 				{
-					int d = (int)Random.Range(damage / 2, damage);
+					int d = Random.Range(damage / 2, damage);
 					pl.health -= d;
 					Debug.Log("Animal " + other.gameObject.name + " suffers " + d + " damage");
 					transform.parent = other.transform;
