@@ -10,11 +10,11 @@ public class Arrow : MonoBehaviour {
     public float destroyTimer = 10.0f;
     public bool hasHit = false;
     public Vector3 targetPosition;
-    private float tdestr;
+    private float graceTimer;
 
     void Awake() {
         // Collisions are ignored until this 0.3 second grace period has run down in Update.
-        tdestr = 0.3f;
+        graceTimer = 0.3f;
         coll = GetComponent<Collider>();
         rbody = GetComponent<Rigidbody>();
         force = GetComponent<ConstantForce>();
@@ -23,7 +23,7 @@ public class Arrow : MonoBehaviour {
         parentObject = transform.parent.gameObject;
     }
     void Update() {
-        tdestr -= Time.deltaTime;
+        graceTimer -= Time.deltaTime;
         if (hasHit)
         {
             destroyTimer -= Time.deltaTime;
@@ -33,7 +33,7 @@ public class Arrow : MonoBehaviour {
         }
     }
     public void Shoot() {
-        tdestr = 0.3f;
+        graceTimer = 0.3f;
         Transform rayOrigin = Camera.main.transform;
         RaycastHit[] hits = Physics.RaycastAll(rayOrigin.position, rayOrigin.forward, 500.0f);
         // Skips hits on rigidbodies tagged Player so the shooter's own body is not taken as the
@@ -55,7 +55,7 @@ public class Arrow : MonoBehaviour {
     }
 
     public void OnCollisionEnter(Collision other) {
-        if (tdestr < 0.0f) {
+        if (graceTimer < 0.0f) {
             if(other.gameObject.tag == "Animal")
             {
                 AnimalBotController animal = other.gameObject.GetComponent<AnimalBotController>();
