@@ -108,11 +108,11 @@ public class TreeController : MonoBehaviour {
     void DropFruits() {
         if (coconut != null)
         {
-			position = new Vector3(UnityEngine.Random.Range( -1.0f, 1.0f), 0f, UnityEngine.Random.Range(-1.0f, 1.0f));
+			position = new Vector3(Random.Range( -1.0f, 1.0f), 0f, Random.Range(-1.0f, 1.0f));
 			Instantiate(coconut, transform.position + position, Quaternion.identity);
-			position = new Vector3(UnityEngine.Random.Range(-1.0f, 1.0f), 0f, UnityEngine.Random.Range(-1.0f, 1.0f));
+			position = new Vector3(Random.Range(-1.0f, 1.0f), 0f, Random.Range(-1.0f, 1.0f));
 			Instantiate(coconut, transform.position + position, Quaternion.identity);
-			position = new Vector3(UnityEngine.Random.Range(-1.0f, 1.0f), 0f, UnityEngine.Random.Range(-1.0f, 1.0f));
+			position = new Vector3(Random.Range(-1.0f, 1.0f), 0f, Random.Range(-1.0f, 1.0f));
 			Instantiate(coconut, transform.position + position, Quaternion.identity);
         }
     }
