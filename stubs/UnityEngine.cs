@@ -97,19 +97,19 @@ public record WaitForSeconds(float seconds);
 public static class Time { public static float deltaTime, unscaledDeltaTime; }
 
 public class Transform : Component {
-    Transform up;
+    Transform _parent;
     Vector3 localPosition;
     Quaternion localRotation = Quaternion.identity;
     public Vector3 position {
-        get => up is null ? localPosition : up.position + up.rotation * localPosition;
-        set => localPosition = up is null ? value : Quaternion.Inverse(up.rotation) * (value - up.position);
+        get => _parent is null ? localPosition : _parent.position + _parent.rotation * localPosition;
+        set => localPosition = _parent is null ? value : Quaternion.Inverse(_parent.rotation) * (value - _parent.position);
     }
     public Quaternion rotation {
-        get => up is null ? localRotation : up.rotation * localRotation;
-        set => localRotation = up is null ? value : Quaternion.Inverse(up.rotation) * value;
+        get => _parent is null ? localRotation : _parent.rotation * localRotation;
+        set => localRotation = _parent is null ? value : Quaternion.Inverse(_parent.rotation) * value;
     }
     public Vector3 forward => rotation * Vector3.forward;
-    public Transform parent { get => up; set { var p = position; var r = rotation; up = value; position = p; rotation = r; } }
+    public Transform parent { get => _parent; set { var p = position; var r = rotation; _parent = value; position = p; rotation = r; } }
     public void LookAt(Vector3 target) {
         var d = (target - position).normalized;
         rotation = Quaternion.Euler(-MathF.Asin(d.y) * Mathf.Rad2Deg, MathF.Atan2(d.x, d.z) * Mathf.Rad2Deg, 0);
